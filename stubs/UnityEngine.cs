@@ -294,6 +294,9 @@ namespace UnityEngine
     public static class Application
     {
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+
+        // Ends the game: every object is dropped.
+        public static void Quit() => SceneManager.roots.Clear();
     }
 }
 
