@@ -165,12 +165,12 @@ public class Game
         return new GameObject(scene);
     }
 
-    // Makes each object of a path such as "a/b" that the parent lacks, and gives the last one a T.
+    // Makes the objects of a path such as "a/b" under the parent, and gives the last one a T.
     private static T Add<T>(string path, GameObject parent) where T : Component, new()
     {
         foreach (string name in path.Split('/'))
         {
-            GameObject child = parent.transform.Find(name)?.gameObject ?? new GameObject(name);
+            GameObject child = new GameObject(name);
             child.transform.SetParent(parent.transform);
             parent = child;
         }

@@ -50,7 +50,6 @@ namespace UnityEngine
 
         public Transform transform { get; }
         public bool activeSelf { get; private set; } = true;
-        public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
         {
