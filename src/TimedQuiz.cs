@@ -71,8 +71,16 @@ public class TimedQuiz : MonoBehaviour
         // Set parameters for timed quiz
         timedQuizQuestions = dataController.data.RoadSigns.RandomArray<QuestionData>(dataController.data.RulesOfTheRoad, 40);
         // Answers are recorded on this deep copy by moving its IsCorrect flags, so the original
-        // keeps the real correct answers for scoring and review.
+        // keeps the real correct answers for scoring and review. The copy starts with no answer
+        // picked, so a question left unanswered when time runs out scores wrong.
         resultTimedQuizQuestions = dataController.data.DeepClone<QuestionData[]>(timedQuizQuestions);
+        foreach (QuestionData question in resultTimedQuizQuestions)
+        {
+            foreach (AnswerData answer in question.Answers)
+            {
+                answer.IsCorrect = false;
+            }
+        }
 
         SetQuestion();
 

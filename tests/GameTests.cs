@@ -130,6 +130,9 @@ public class GameTests
         Answer(false);
         game.Wait(1800);
         Assert.Equal("iconIncorrect", Get<Image>("panelScore/Scroll View/Viewport/Content/0/imgStatus").sprite.name);
+        // Questions left unanswered score wrong too.
+        Assert.Equal("0/40", Get<Text>("panelScore/txtScore").text);
+        Assert.Equal(40, data.dataResults.MissedQuestions.Count);
 
         Assert.True(game.Click("0"));
         Assert.Equal(new Color32(46, 204, 113, 255), Get<Image>("panelAnswers/" + right).color);
