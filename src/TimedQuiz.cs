@@ -141,7 +141,7 @@ public class TimedQuiz : MonoBehaviour
 
         for (int i = 0; i < timedQuizQuestions.Length; i++)
         {
-            GameObject btnGameObject = (GameObject)Instantiate(prefab);
+            GameObject btnGameObject = Instantiate(prefab);
 
             // limit the string
             string txtQuestion = timedQuizQuestions[i].TxtQuestion;
@@ -285,10 +285,10 @@ public class TimedQuiz : MonoBehaviour
     {
         for (int i = 0; i < texts.Length; i++)
         {
-            var Text = texts[i];
+            var tmp = texts[i];
             int randomIndex = UnityEngine.Random.Range(i, texts.Length);
             texts[i] = texts[randomIndex];
-            texts[randomIndex] = Text;
+            texts[randomIndex] = tmp;
         }
     }
 
