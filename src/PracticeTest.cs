@@ -172,7 +172,6 @@ public class PracticeTest : MonoBehaviour
                 if (!contains)
                 {
                     dataController.dataResults.MissedQuestions.Add(questions[dataController.dataResults.PracticeTests[dataController.CurrentTest].checkpoint]);
-                    contains = false;
                 } 
             }           
             btnQuit.gameObject.SetActive(false);
